@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class VehicleFollowing : MonoBehaviour {
+	public AudioSource TrainCrashSound;
+}
