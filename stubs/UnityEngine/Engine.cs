@@ -245,7 +245,7 @@ namespace UnityEngine {
 			get { return active; }
 		}
 
-		internal bool activeInHierarchy {
+		public bool activeInHierarchy {
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
