@@ -270,18 +270,18 @@ public class CanvasScript : MonoBehaviour {
 	void ScoreCalc()
 	{		
 		if (Global.LastStationReached == true) {
-			if (levelTimes [Global.levelnumber] <= 20f) {
+			if (levelTimes [Global.DisLevelNumber] <= 20f) {
 				timescore = 750;
 				Score.text = "Time Score :  " + timescore.ToString ();
-			} else if (levelTimes [Global.levelnumber] > 20f) {
+			} else if (levelTimes [Global.DisLevelNumber] > 20f) {
 				timescore = 1000;
 				Score.text = "Time Score :  " + timescore.ToString ();
 			}
-			if (MytrainEngine.totaldis [Global.levelnumber] >= 6f) {
+			if (MytrainEngine.totaldis [Global.DisLevelNumber] >= 6f) {
 				disScore = 500;
 				TotalScore.text = "Total Score : " + (disScore+timescore).ToString ();
 			}
-			if (MytrainEngine.totaldis [Global.levelnumber] <= 5f) {
+			if (MytrainEngine.totaldis [Global.DisLevelNumber] <= 5f) {
 				disScore = 1000;
 				TotalScore.text ="Total Score : " + (disScore+timescore).ToString ();
 			}

@@ -39,7 +39,7 @@ public class OnClickAd : MonoBehaviour, IPointerClickHandler {
 
     public void OnPointerClick(PointerEventData eventData)
     {
-
+        OnClick();
     }
 
     private void UpdateBanner()
