@@ -123,10 +123,10 @@ public class Level {
 			Canvas.train_door_Obj[i] = door;
 		}
 
-		// The stations: VLADI around the standing train, CameraChange on the way, KHAVA 60 m long.
+		// The stations: VLADI around the standing train, CameraChange on the way, KHAVA 300 m long.
 		Canvas.Stations = new[] {
 			Trigger ("VLADI", new Vector3 (2f, 0f, -30f), new Vector3 (12f, 6f, 80f)),
-			Trigger ("KHAVA", new Vector3 (2f, 0f, 60f), new Vector3 (12f, 6f, 60f)),
+			Trigger ("KHAVA", new Vector3 (2f, 0f, 180f), new Vector3 (12f, 6f, 300f)),
 		};
 		Trigger ("CameraChange", new Vector3 (0f, 0f, 18f), new Vector3 (6f, 6f, 2f));
 
