@@ -145,7 +145,7 @@ public class Level {
 			Leaving.Passengers[i].AddComponent<DownPassengerMovement> ();
 			Leaving.Passengers[i].SetActive (false);
 		}
-		Trigger ("StationIn", new Vector3 (4.5f, 0f, -30f), new Vector3 (2f, 6f, 80f));
+		Trigger ("StationIn", new Vector3 (5f, 0f, -30f), new Vector3 (2f, 6f, 80f));
 
 		// The final station: two passengers facing the track.
 		Boarding = Person ("FinalPassenger", new Vector3 (2f, 0f, 40f), -90f).AddComponent<PeopleUpScript> ();
