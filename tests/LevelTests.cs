@@ -289,11 +289,7 @@ public class LevelTests : SceneTest {
 		Assert.Equal (0, Clones ());
 
 		Engine.Clear ();
-		GameObject prefab = Make ("Leaving", Vector3.zero);
-		prefab.SetActive (false);
-		DownPeopleScript people = Make ("DownPeople", Vector3.zero).AddComponent<DownPeopleScript> ();
-		people.Passengers = Enumerable.Repeat (prefab, 6).ToArray ();
-		people.DownPositions = Enumerable.Range (0, 6).Select (i => Make ("Position" + i, new Vector3 (i, 0f, 0f)).transform).ToArray ();
+		Spawner<DownPeopleScript> ();
 		DeadTime dead = Make ("Dead", Vector3.zero).AddComponent<DeadTime> ();
 		dead.LifeTime = 1f;
 		Global._state = Global.StationState.Reached;

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -89,11 +88,7 @@ public class RuleTests : SceneTest {
 
 	[Fact]
 	public void PassengerBatchesFollowTheStationWindows () {
-		GameObject prefab = Make ("Leaving", Vector3.zero);
-		prefab.SetActive (false);
-		DownPassengers down = Make ("DownPassengers", Vector3.zero).AddComponent<DownPassengers> ();
-		down.Passengers = Enumerable.Repeat (prefab, 6).ToArray ();
-		down.DownPositions = Enumerable.Range (0, 6).Select (i => Make ("Position" + i, new Vector3 (i, 0f, 0f)).transform).ToArray ();
+		Spawner<DownPassengers> ();
 		Global._state = Global.StationState.Reached;
 		Global.StationNumber = 2;
 		Global.door_state = true;

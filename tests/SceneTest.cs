@@ -63,6 +63,18 @@ public abstract class SceneTest {
 		return box;
 	}
 
+	/// <summary>
+	/// A DownPassengers or DownPeopleScript with six positions along x and an inactive passenger prefab.
+	/// </summary>
+	protected static T Spawner<T> () where T : MonoBehaviour {
+		GameObject prefab = Make ("Leaving", Vector3.zero);
+		prefab.SetActive (false);
+		dynamic spawner = Make (typeof (T).Name, Vector3.zero).AddComponent<T> ();
+		spawner.Passengers = Enumerable.Repeat (prefab, 6).ToArray ();
+		spawner.DownPositions = Enumerable.Range (0, 6).Select (i => Make ("Position" + i, new Vector3 (i, 0f, 0f)).transform).ToArray ();
+		return spawner;
+	}
+
 	protected static int Clones () {
 		return GameObject.FindGameObjectsWithTag ("Untagged").Count (gameObject => gameObject.name.EndsWith ("(Clone)"));
 	}
