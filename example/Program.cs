@@ -37,7 +37,7 @@ public static class Program {
 				}
 				typeof (CanvasScript).GetMethod (words[1]).Invoke (level.Canvas, null);
 				break;
-			case "key":
+			case "key" when words.Length > 1 && words[1] == "escape":
 				Engine.Press (KeyCode.Escape);
 				break;
 			default:

@@ -33,7 +33,6 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
-		public float distance;
 	}
 
 	public static class Physics {
@@ -107,7 +106,7 @@ namespace UnityEngine {
 				}
 				if (enter <= leave) {
 					nearest = enter;
-					hitInfo = new RaycastHit { collider = box, distance = enter };
+					hitInfo = new RaycastHit { collider = box };
 				}
 			}
 			return hitInfo.collider != null;

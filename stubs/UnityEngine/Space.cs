@@ -14,7 +14,6 @@ namespace UnityEngine {
 
 		public Vector3 eulerAngles {
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler (value.x, value.y, value.z); }
 		}
 
 		public Vector3 forward {
@@ -114,7 +113,6 @@ namespace UnityEngine {
 
 		public override bool Equals (object other) { return other is Vector3 && this == (Vector3)other; }
 		public override int GetHashCode () { return x.GetHashCode () ^ y.GetHashCode () ^ z.GetHashCode (); }
-		public override string ToString () { return string.Format ("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 
 		internal Numerics.Vector3 ToNumerics () { return new Numerics.Vector3 (x, y, z); }
 	}
