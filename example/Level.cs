@@ -18,7 +18,7 @@ public class Level {
 	public CubeShootMissile Missile;
 	public List<Component> Labels = new List<Component> ();
 
-	public const float CarLength = 10f, CarGap = 2f;
+	const float CarLength = 10f, CarGap = 2f;
 
 	public Level () {
 		GameObject manager = Make ("GUIManager", Vector3.zero);
@@ -158,7 +158,7 @@ public class Level {
 		Missile.Rayposition.transform.SetParent (walker.transform);
 	}
 
-	public static float CarZ (int index) {
+	static float CarZ (int index) {
 		return -index * (CarLength + CarGap);
 	}
 
