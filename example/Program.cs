@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -31,11 +32,12 @@ public static class Program {
 				level.Slider.value = float.Parse (words[1], CultureInfo.InvariantCulture);
 				break;
 			case "click":
-				if (typeof (CanvasScript).GetMethod (words[1]) == null) {
+				MethodInfo button = typeof (CanvasScript).GetMethod (words[1]);
+				if (button == null) {
 					Console.WriteLine ("No button calls " + words[1]);
 					continue;
 				}
-				typeof (CanvasScript).GetMethod (words[1]).Invoke (level.Canvas, null);
+				button.Invoke (level.Canvas, null);
 				break;
 			case "key" when words.Length > 1 && words[1] == "escape":
 				Engine.Press (KeyCode.Escape);
