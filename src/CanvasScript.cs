@@ -506,11 +506,11 @@ public class CanvasScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// LevelClear has already advanced the level number, so it is stepped back one first. Indices
-	/// 0–1 load "Level1" and 2–4 load "Level2".
+	/// LevelClear has already advanced the level number, or kept it at 4 after the fifth level, so
+	/// it is set back to the level just played first. Indices 0–1 load "Level1" and 2–4 load "Level2".
 	/// </summary>
 	public void ClearReplay(){
-		Global.levelnumber--;
+		Global.levelnumber = Global.DisLevelNumber;
 		switch (Global.levelnumber) {
 		case 0:
 			Application.LoadLevel("Level1");

@@ -254,8 +254,7 @@ public class LevelTests : SceneTest {
 	}
 
 	string Loaded (Action click, int number) {
-		Load ();
-		Global.levelnumber = number;
+		Load (number);
 		Time.timeScale = 0.5f;
 		click ();
 		Run (FrameSeconds);
@@ -268,11 +267,14 @@ public class LevelTests : SceneTest {
 		Assert.Equal ("MainMenu", Loaded (() => canvas.Menu (), 0));
 		Assert.Equal (1f, Time.timeScale);
 		Assert.Equal ("Loading", Loaded (() => canvas.Replay (), 3));
-		Assert.Equal ("Loading", Loaded (() => canvas.next (), 1));
+		Assert.Equal ("Loading", Loaded (() => { CanvasScript.LevelClear (); canvas.next (); }, 0));
 		Assert.Equal (1, Global.levelnumber);
-		Assert.Equal ("Level2", Loaded (() => canvas.ClearReplay (), 3));
+		Assert.Equal ("Level2", Loaded (() => { CanvasScript.LevelClear (); canvas.ClearReplay (); }, 2));
 		Assert.Equal (2, Global.levelnumber);
-		Assert.Equal ("Level1", Loaded (() => canvas.ClearReplay (), 2));
+		Assert.Equal ("Level1", Loaded (() => { CanvasScript.LevelClear (); canvas.ClearReplay (); }, 1));
+		// The fifth level is replayed, not the fourth.
+		Assert.Equal ("Level2", Loaded (() => { CanvasScript.LevelClear (); canvas.ClearReplay (); }, 4));
+		Assert.Equal (4, Global.levelnumber);
 	}
 
 	[Fact]
