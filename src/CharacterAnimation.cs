@@ -23,7 +23,7 @@ public class CharacterAnimation : MonoBehaviour {
 			{
 				transform.Translate (Vector3.forward*Time.deltaTime*.1f);
 
-				animation.CrossFade("Run");
+				GetComponent<Animation>().CrossFade("Run");
 				
 			}
 		}

@@ -72,7 +72,7 @@ public class CubeShootMissile : MonoBehaviour
 			{
 				transform.Translate (Vector3.forward*Time.deltaTime*.1f);
 
-				animation.CrossFade("Run");
+				GetComponent<Animation>().CrossFade("Run");
 				
 			}
 		}
@@ -87,7 +87,7 @@ public class CubeShootMissile : MonoBehaviour
 			transform.LookAt(target.transform);
 			transform.Translate (Vector3.forward*Time.deltaTime*.1f);
 
-			animation.CrossFade("Run");
+			GetComponent<Animation>().CrossFade("Run");
 		}
 	}
 

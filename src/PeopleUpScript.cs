@@ -17,7 +17,7 @@ public class PeopleUpScript : MonoBehaviour {
 			if(hit.collider.gameObject.tag == "Train")
 			{
 				transform.Translate(Vector3.forward * Time.deltaTime * 0.1f);
-				animation.CrossFade("Run");
+				GetComponent<Animation>().CrossFade("Run");
 			}		
 		}
 	}

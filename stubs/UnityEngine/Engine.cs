@@ -309,10 +309,6 @@ namespace UnityEngine {
 			get { return gameObject.transform; }
 		}
 
-		public Animation animation {
-			get { return GetComponent<Animation> (); }
-		}
-
 		public T GetComponent<T> () where T : class {
 			return gameObject.GetComponent<T> ();
 		}
