@@ -507,7 +507,7 @@ public class CanvasScript : MonoBehaviour {
 
 	/// <summary>
 	/// LevelClear has already advanced the level number, or kept it at 4 after the fifth level, so
-	/// it is set back to the level just played first. Indices 0–1 load "Level1" and 2–4 load "Level2".
+	/// it is first set back to the level just played. Indices 0–1 load "Level1" and 2–4 load "Level2".
 	/// </summary>
 	public void ClearReplay(){
 		Global.levelnumber = Global.DisLevelNumber;

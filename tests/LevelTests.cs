@@ -269,11 +269,12 @@ public class LevelTests : SceneTest {
 		Assert.Equal ("Loading", Loaded (() => canvas.Replay (), 3));
 		Assert.Equal ("Loading", Loaded (() => { CanvasScript.LevelClear (); canvas.next (); }, 0));
 		Assert.Equal (1, Global.levelnumber);
-		Assert.Equal ("Level2", Loaded (() => { CanvasScript.LevelClear (); canvas.ClearReplay (); }, 2));
+		Action clearThenReplay = () => { CanvasScript.LevelClear (); canvas.ClearReplay (); };
+		Assert.Equal ("Level2", Loaded (clearThenReplay, 2));
 		Assert.Equal (2, Global.levelnumber);
-		Assert.Equal ("Level1", Loaded (() => { CanvasScript.LevelClear (); canvas.ClearReplay (); }, 1));
+		Assert.Equal ("Level1", Loaded (clearThenReplay, 1));
 		// The fifth level is replayed, not the fourth.
-		Assert.Equal ("Level2", Loaded (() => { CanvasScript.LevelClear (); canvas.ClearReplay (); }, 4));
+		Assert.Equal ("Level2", Loaded (clearThenReplay, 4));
 		Assert.Equal (4, Global.levelnumber);
 	}
 
