@@ -70,7 +70,7 @@ public class CanvasScript : MonoBehaviour {
     private bool skip_flag=false;
 
     public GameObject[] train_door_Obj;
-    int aaa;
+    int remainingSeconds;
 	// Use this for initialization
 	void Start () {
 		GameLevelSetting();
@@ -145,20 +145,20 @@ public class CanvasScript : MonoBehaviour {
 		int nM = (int)sec/60;
 		int nS = (int)sec - nM*60;
 		int mS = (int)((sec-(int)sec)*100);
-		string strM,strH,strMs;
+		string strM,strS,strMs;
 		strMs=mS.ToString();
 		if(mS<10){
 			strMs="0"+mS.ToString();
 		}
-		strH =  nS.ToString();
+		strS =  nS.ToString();
 		if(nS<10){
-			strH="0"+nS.ToString();
+			strS="0"+nS.ToString();
 		}
 		strM =  nM.ToString();
 		if(nM<10){
 			strM="0"+nM.ToString();
 		}
-		NowTimeString = strM + ":" + strH;
+		NowTimeString = strM + ":" + strS;
 
 		timer.text = NowTimeString;
 		return NowTimeString;
@@ -213,7 +213,7 @@ public class CanvasScript : MonoBehaviour {
 		if (Global.gamestate == Global.GameState.Starting && levelTimes [Global.levelnumber] >= 0f) {
 			levelTimes [Global.levelnumber] -= Time.deltaTime;
 			GetTimeString (levelTimes [Global.levelnumber]);
-            aaa = ((int)levelTimes [Global.levelnumber]);
+            remainingSeconds = (int)levelTimes [Global.levelnumber];
 		}
 		if (levelTimes [Global.levelnumber] < 0f) {
 			CanvasScript.LevelFailed ();
