@@ -33,10 +33,7 @@ public class Level1TrainSimulation : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		bool y = true;
-		bool x = Global.BrakeState;
-
-		if(x == false)
+		if(Global.BrakeState == false)
 		{
 			// Each slider band eases gearLevel toward its own target. At full slider the target is
 			// 10, but t is deltaTime × 0.002. At 60 fps that adds about 0.0003 per frame from
@@ -71,7 +68,7 @@ public class Level1TrainSimulation : MonoBehaviour {
 				}
 			}
 		}
-		else if(x == y)
+		else if(Global.BrakeState == true)
 		{
 			// Braking also pushes the slider back to 0 and decays faster than coasting, 0.1
 			// against 0.08.

@@ -47,7 +47,6 @@ public class Wagon_1 : MonoBehaviour
 
     void Update()
     {
-        bool flag = true;
         SafeDirection();   
         
         if (Global.BrakeState == false)
@@ -86,7 +85,7 @@ public class Wagon_1 : MonoBehaviour
             }
 
         }
-        else if (Global.BrakeState == flag)
+        else if (Global.BrakeState == true)
         {
             speedValue.value = 0;
             gearLevel = Mathf.Lerp(TrainEngine.gearLevel, speedValue.value, Time.deltaTime * 0.07f);

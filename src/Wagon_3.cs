@@ -40,7 +40,6 @@ public class  Wagon_3: MonoBehaviour
 		
 	void Update ()
 	{
-		bool bTrue= true;
 		// Movement runs before this frame's speed is computed, so it uses the previous frame's
 		// curSpeed.
 		SafeDirection ();
@@ -69,7 +68,7 @@ public class  Wagon_3: MonoBehaviour
 			gearLevel = 0.2f;
 		} 
 	}
-	else if(bBrakeState == bTrue){
+	else if(bBrakeState == true){
 			speedValue.value = 0f;
 			gearLevel = Mathf.Lerp(TrainEngine.gearLevel, speedValue.value , Time.deltaTime * 0.07f);
 			if(gearLevel <= 0.01f ){
