@@ -45,7 +45,7 @@ public class TrainEngine : MonoBehaviour
     private Vector3 velocity;
     private bool StrongFlag;
     public GameObject admob;
-    private bool flag;
+    private bool khavaEntered;
 
     bool LastDirection;
     public float[] totaldis;
@@ -101,7 +101,6 @@ public class TrainEngine : MonoBehaviour
 
     void Update()
     {
-        bool flag = true;
         // Steering runs before the speed update, so it moves with the curSpeed from the previous
         // frame. On the first frame curSpeed is 0 and the train stays put.
         SafeDirection();
@@ -150,7 +149,7 @@ public class TrainEngine : MonoBehaviour
                 }
             }
         }
-        else if (Global.BrakeState == flag)
+        else if (Global.BrakeState == true)
         {
             if (StrongFlag == false)
             {
@@ -235,7 +234,7 @@ public class TrainEngine : MonoBehaviour
         SoundFunction();
 
         //레벨 클리어 예외처리
-        if (flag == true && Global.ClearLevelFlag == true)
+        if (khavaEntered == true && Global.ClearLevelFlag == true)
         {
             CanvasScript.LevelClear();
         }
@@ -304,7 +303,7 @@ public class TrainEngine : MonoBehaviour
                     
                 }
                 GUIManager.SendMessage("LastStationCameraChanging", true, SendMessageOptions.DontRequireReceiver);
-                flag = true;
+                khavaEntered = true;
                 break;
             case "VLADI":
                 Global.StationNumber++;
