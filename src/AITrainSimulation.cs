@@ -49,7 +49,6 @@ public class AITrainSimulation : MonoBehaviour
 				RealDistance = Vector3.Distance (transform.position, SelfFrontTrain.transform.position);
 				if (RealDistance < TrainDistance) {
 					transform.Translate (0f, 0f, -(TrainDistance - RealDistance));
-					float Distance = Vector3.Distance (transform.position, SelfFrontTrain.transform.position);
 				}
 				if (RealDistance > TrainDistance) {
 					transform.Translate (0, 0f, RealDistance - TrainDistance);

@@ -165,7 +165,6 @@ public class Wagon_2 : MonoBehaviour
             if (RealDistance < TrainDistance)
             {
                 transform.Translate(0, 0, -(TrainDistance - RealDistance));
-                float adjustmentDistance = Vector3.Distance(this.transform.position, SelfFrontTrain.transform.position);
             }
 
             if (RealDistance > TrainDistance)
