@@ -53,12 +53,12 @@ public class DownPassengers : MonoBehaviour {
 						// stop yields three batches, at roughly 2 s, 3 s and 4 s of stopped time.
 						if(!mandowned)
 						{
-							GameObject gm = Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward)) as GameObject;
-							GameObject gm1 = Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward)) as GameObject;
-							GameObject gm2 = Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward)) as GameObject;
-							GameObject gm3 = Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward)) as GameObject;
-							GameObject gm4 = Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward)) as GameObject;
-							GameObject gm5 = Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward)) as GameObject;
+							Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward));
+							Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward));
+							Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward));
+							Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward));
+							Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward));
+							Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward));
 
 							mandowned = true;
 							mandownedtime = DownTime;
@@ -88,12 +88,12 @@ public class DownPassengers : MonoBehaviour {
 					{
 						if(!mandowned)
 						{
-							GameObject gm6 = Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward)) as GameObject;
-							GameObject gm7 = Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward)) as GameObject;
-							GameObject gm8 = Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward)) as GameObject;
-							GameObject gm9 = Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward)) as GameObject;
-							GameObject gm10 = Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward)) as GameObject;
-							GameObject gm11 = Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward)) as GameObject;
+							Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward));
+							Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward));
+							Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward));
+							Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward));
+							Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward));
+							Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward));
 							mandowned = true;
 							mandownedtime = DownTime;
 						}
@@ -120,12 +120,12 @@ public class DownPassengers : MonoBehaviour {
 					{
 						if(!mandowned)
 						{
-							GameObject gm12 = Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward)) as GameObject;
-							GameObject gm13 = Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward)) as GameObject;
-							GameObject gm14 = Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward)) as GameObject;
-							GameObject gm15 = Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward)) as GameObject;
-							GameObject gm16 = Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward)) as GameObject;
-							GameObject gm17 = Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward)) as GameObject;
+							Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward));
+							Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward));
+							Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward));
+							Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward));
+							Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward));
+							Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward));
 							mandowned = true;
 							mandownedtime = DownTime;
 						}

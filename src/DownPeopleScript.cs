@@ -50,12 +50,12 @@ public class DownPeopleScript : MonoBehaviour {
 						// gives batches at roughly 2 s, 3 s and 4 s of stopped time.
 						if(!mandowned)
 						{
-							GameObject gm = Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward)) as GameObject;
-							GameObject gm1 = Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward)) as GameObject;
-							GameObject gm2 = Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward)) as GameObject;
-							GameObject gm3 = Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward)) as GameObject;
-							GameObject gm4 = Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward)) as GameObject;
-							GameObject gm5 = Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward)) as GameObject;
+							Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward));
+							Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward));
+							Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward));
+							Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward));
+							Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward));
+							Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward));
 
 							mandowned = true;
 							mandownedtime = DownTime;
@@ -84,12 +84,12 @@ public class DownPeopleScript : MonoBehaviour {
 					{
 						if(!mandowned)
 						{
-							GameObject gm =Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward)) as GameObject;
-							GameObject gm1 = Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward)) as GameObject;
-							GameObject gm2 = Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward)) as GameObject;
-							GameObject gm3 = Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward)) as GameObject;
-							GameObject gm4 = Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward)) as GameObject;
-							GameObject gm5 = Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward)) as GameObject;
+							Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward));
+							Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward));
+							Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward));
+							Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward));
+							Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward));
+							Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward));
 							mandowned = true;
 							mandownedtime = DownTime;
 						}
@@ -116,12 +116,12 @@ public class DownPeopleScript : MonoBehaviour {
 					{
 						if(!mandowned)
 						{
-							GameObject gm =Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward)) as GameObject;
-							GameObject gm1 = Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward)) as GameObject;
-							GameObject gm2 = Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward)) as GameObject;
-							GameObject gm3 = Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward)) as GameObject;
-							GameObject gm4 = Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward)) as GameObject;
-							GameObject gm5 = Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward)) as GameObject;
+							Instantiate(Passengers[0], DownPositions[0].position, Quaternion.LookRotation(DownPositions[0].forward));
+							Instantiate(Passengers[1], DownPositions[1].position, Quaternion.LookRotation(DownPositions[1].forward));
+							Instantiate(Passengers[2], DownPositions[2].position, Quaternion.LookRotation(DownPositions[2].forward));
+							Instantiate(Passengers[3], DownPositions[3].position, Quaternion.LookRotation(DownPositions[3].forward));
+							Instantiate(Passengers[4], DownPositions[4].position, Quaternion.LookRotation(DownPositions[4].forward));
+							Instantiate(Passengers[5], DownPositions[5].position, Quaternion.LookRotation(DownPositions[5].forward));
 							mandowned = true;
 							mandownedtime = DownTime;
 						}
