@@ -27,14 +27,10 @@ public class ChangeAnimation : MonoBehaviour {
         Briefings[6] = "There is a trio of Samurai for you to dispose of here.  One of them seems to be asleep.  Hint: Mr Sleepy needs to go first.";
         Briefings[7] = "There’s a sneaky looking Samurai hiding somewhere around here.  He looks like a slippery adversary.  Take him out, but remember you only have one shot.  Hint: It’s all in the timing.";
         Briefings[9] = "You have nearly completed your objective.  There is one more kill; the grand master of the village is in his house.  Hopefully he will at least come to the window soon. Hint: you will only get one chance.";
-
-        // Looks only on this GameObject; the result is null if no Animator is attached.
-        Animator anim =(Animator) this.GetComponent<Animator>();
 	}
 
 	void OnDisable()
 	{
-		Animator anim = (Animator) this.GetComponent<Animator>();
 	}
 
 	void Update()

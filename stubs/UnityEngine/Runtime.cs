@@ -126,9 +126,6 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Animator : Behaviour {
-	}
-
 	/// <summary>
 	/// Kept in memory for the run.
 	/// </summary>
