@@ -80,7 +80,7 @@ public class AITrainSimulation : MonoBehaviour
 
 	}
 
-	IEnumerator TRainDelay() {
+	IEnumerator TrainDelay() {
 		yield return new WaitForSeconds (2f);
 		TrainMove ();
 	}
