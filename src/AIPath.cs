@@ -21,11 +21,11 @@ public class AIPath : MonoBehaviour {
 
 	//自動獲取路徑點
 	void GetPathFunction(){
-		int i = transform.childCount;
-		pointA = new Transform[i];
+		int count = transform.childCount;
+		pointA = new Transform[count];
 		// Reads the children backwards: children A, B, C give the route C, B, A.
-		for (int j = i - 1; j >= 0; j--) {
-			pointA[i - j - 1] = transform.GetChild (j);
+		for (int j = count - 1; j >= 0; j--) {
+			pointA[count - j - 1] = transform.GetChild (j);
 		}
 	}
 

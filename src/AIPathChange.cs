@@ -21,10 +21,10 @@ public class AIPathChange : MonoBehaviour {
 	
 	//自動獲取路徑點
 	void GetPathFunction(){
-		int i = transform.childCount;
-		pointA = new Transform[i];
+		int count = transform.childCount;
+		pointA = new Transform[count];
 		// Keeps the Hierarchy order: child 0 becomes the first waypoint.
-		for (int j = 0; j < i; j++) {
+		for (int j = 0; j < count; j++) {
 			pointA[j] = transform.GetChild(j) ;  //會自動由 Hierachy 的 0開始
 		}
 	}

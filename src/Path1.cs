@@ -22,9 +22,9 @@ public class Path1 : MonoBehaviour {
 	void GetPathFunction(){
 		// Rebuilt from the children on Awake, so the children's Hierarchy order is the route
 		// order.
-		int i = transform.childCount;
-		pointA = new Transform[i];
-		for (int j = 0; j < i; j++) {
+		int count = transform.childCount;
+		pointA = new Transform[count];
+		for (int j = 0; j < count; j++) {
 			pointA[j] = transform.GetChild(j) ;  //會自動由 Hierachy 的 0開始
 		}
 	}
