@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The jobs of a level, played on the example's level scene.
+/// What a level does, played on the example's level scene.
 /// </summary>
 public class LevelTests : SceneTest {
 

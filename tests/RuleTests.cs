@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on: throttle and score bands, level clearing, the timer text and
-/// the passenger batches.
+/// The rules that a level's play rests on: throttle and score bands, level clearing, the timer
+/// text and the passenger batches.
 /// </summary>
 public class RuleTests : SceneTest {
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The jobs of the scripts that the example level does not hold, each in the smallest scene that
+/// The scripts that the example level does not hold, each in the smallest scene that
 /// holds it.
 /// </summary>
 public class SceneTests : SceneTest {
