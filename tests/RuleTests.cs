@@ -16,7 +16,6 @@ public class RuleTests : SceneTest {
 	[Fact]
 	public void ThrottleBandsSetTheGearTargetAndRate () {
 		Level level = Load ();
-		float step = FrameSeconds;
 		float[][] cases = {
 			new[] { 1f, 1f, 3.5f, 0.009f },
 			new[] { 1f, 0.99f, 0.99f * 2.5f, 0.008f },
@@ -28,12 +27,12 @@ public class RuleTests : SceneTest {
 		foreach (float[] band in cases) {
 			TrainEngine.gearLevel = band[0];
 			level.Slider.value = band[1];
-			Run (step);
-			Assert.Equal (band[0] + (band[2] - band[0]) * step * band[3], TrainEngine.gearLevel, 5);
+			Run (FrameSeconds);
+			Assert.Equal (band[0] + (band[2] - band[0]) * FrameSeconds * band[3], TrainEngine.gearLevel, 5);
 		}
 		TrainEngine.gearLevel = 0.03f;
 		level.Slider.value = 0f;
-		Run (step);
+		Run (FrameSeconds);
 		Assert.Equal (0f, TrainEngine.gearLevel);
 	}
 
